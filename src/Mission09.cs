@@ -1,0 +1,17 @@
+using System;
+
+public class Mission09 : MissionRuler {
+  private void Start() {
+    this.myRule = (MissionRuler.mRule) Delegate.Combine((Delegate) this.myRule, (Delegate) new MissionRuler.mRule(this.MyRule));
+    if (!this.checkRule())
+      return;
+    this.setActive();
+  }
+
+  public bool MyRule() {
+    this.process = SaveLoadManager.getPlayedWithBallsCount();
+    // Done at five or more balloon looks played; the stored count starts at 1 when no key exists
+    // yet.
+    return SaveLoadManager.getPlayedWithBallsCount() >= 5;
+  }
+}

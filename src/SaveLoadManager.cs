@@ -1,0 +1,107 @@
+using UnityEngine;
+
+public class SaveLoadManager : MonoBehaviour {
+  private const string KEY_ATTEMPT = "attempt";
+  private const string KEY_BEST = "best";
+  private const string KEY_PLAYER_SKIN = "";
+  private const string KEY_STAR = "star";
+  private const string KEY_CLICK_COUNT = "AdclickCount";
+  private const string KEY_AD_IMPRESSION = "AdImpCount";
+
+  public static int getAttempt() {
+    return PlayerPrefs.GetInt("attempt");
+  }
+
+  public static void increaseAttempt() {
+    PlayerPrefs.SetInt("attempt", PlayerPrefs.GetInt("attempt") + 1);
+    GameManager.instance.components.uiManager.txts.attempt.text = "#" + SaveLoadManager.getAttempt().ToString();
+  }
+
+  public static void increasePlayedBallsCount(int type) {
+    // Only rewrites an existing key; the default look is never counted toward PlayedWithTotal.
+    if (PlayerPrefs.HasKey("PlayedBubble0"))
+      PlayerPrefs.SetInt("PlayedBubble0", 1);
+    // Each look counts once, the first time it is selected; look 0 never adds to the total.
+    if (type == 0 || PlayerPrefs.HasKey("PlayedBubble" + (object) type))
+      return;
+    PlayerPrefs.SetInt("PlayedBubble" + (object) type, 1);
+    // Starts from 1 when unset, so the first new look brings the total to 2.
+    PlayerPrefs.SetInt("PlayedWithTotal", SaveLoadManager.getPlayedWithBallsCount() + 1);
+  }
+
+  public static int getBest() {
+    return PlayerPrefs.GetInt("best");
+  }
+
+  public static void setBest(int i) {
+    PlayerPrefs.SetInt("best", i);
+    GameManager.instance.components.uiManager.txts.best.text = i.ToString();
+  }
+
+  public static int getPlayedWithBallsCount() {
+    // Defaults to 1 so the default look counts as already played.
+    return PlayerPrefs.GetInt("PlayedWithTotal", 1);
+  }
+
+  public static int getCurrentChallenge() {
+    return PlayerPrefs.GetInt("crntChallange", 0);
+  }
+
+  public static int getChallengeStar(int i) {
+    return PlayerPrefs.GetInt("star" + (object) i, 0);
+  }
+
+  public static void setChallengeStar(int i, int s) {
+    // The first rating of a challenge also advances the unlocked-challenge counter; later ratings
+    // only raise stars, never lower them.
+    if (!PlayerPrefs.HasKey("star" + (object) i)) {
+      SaveLoadManager.incCurrentChallenge();
+      PlayerPrefs.SetInt("star" + (object) i, s);
+    } else if (PlayerPrefs.GetInt("star" + (object) i) < s)
+      PlayerPrefs.SetInt("star" + (object) i, s);
+    ChallengeManager.instance.ResetButtons();
+  }
+
+  public static void incCurrentChallenge() {
+    PlayerPrefs.SetInt("crntChallange", SaveLoadManager.getCurrentChallenge() + 1);
+  }
+
+  public static void checkBestScore() {
+    // Reads and resets the shared score, so it must run once per game over, after scoring stops.
+    GameManager.instance.components.uiManager.txts.gameOverScore.text = ((int) ScoreHandler.score).ToString();
+    if ((double) ScoreHandler.score > (double) SaveLoadManager.getBest())
+      SaveLoadManager.setBest((int) ScoreHandler.score);
+    ScoreHandler.score = 0.0f;
+  }
+
+  public static void SetNoAds(int i) {
+    PlayerPrefs.SetInt("noAds", i);
+    // Writes the same value under both keys; hasNoAds reads only noAds.
+    PlayerPrefs.SetInt("RemoveAds", i);
+  }
+
+  public static bool hasNoAds() {
+    return PlayerPrefs.GetInt("noAds", 0) == 1;
+  }
+
+  public static void increaseClickCount() {
+    PlayerPrefs.SetInt("AdclickCount", SaveLoadManager.getClickCount() + 1);
+    AnalyticsManager.instance.SendEvent("lifeTimeAdClick_" + (object) SaveLoadManager.getClickCount(), "n");
+  }
+
+  public static int getClickCount() {
+    return PlayerPrefs.GetInt("AdclickCount", 0);
+  }
+
+  public static void increaseAdImpression() {
+    PlayerPrefs.SetInt("AdImpCount", SaveLoadManager.getAdImpCount() + 1);
+    // Analytics fires only on every tenth impression, e.g. the 10th, 20th, 30th.
+    if (SaveLoadManager.getAdImpCount() % 10 != 0)
+      return;
+    AnalyticsManager.instance.SendEvent("lifeTimeAdImp_" + (object) SaveLoadManager.getAdImpCount(), "n");
+  }
+
+  public static int getAdImpCount() {
+    return PlayerPrefs.GetInt("AdImpCount", 0);
+  }
+}
