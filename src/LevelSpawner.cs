@@ -41,9 +41,11 @@ public class LevelSpawner : MonoBehaviour {
 
     }
 
+    Coroutine normalGame;
+
     public void StartNormalGame()
     {
-        StartCoroutine(NormalGameRoutine());
+        normalGame = StartCoroutine(NormalGameRoutine());
     }
 
     IEnumerator NormalGameRoutine()
@@ -247,9 +249,11 @@ public class LevelSpawner : MonoBehaviour {
 
     public void ResetLevels()
     {
-        // StopCoroutine with a new iterator does not stop the running routine; the routine stops
-        // only when the isRunning check fails.
-        StopCoroutine(NormalGameRoutine());
+        // Stops the running routine, so after a continue it builds no level beside the new one.
+        if (normalGame != null)
+        {
+            StopCoroutine(normalGame);
+        }
         foreach (GameObject go in list_createdLevels)
         {
             Destroy(go);

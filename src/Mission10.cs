@@ -10,7 +10,7 @@ public class Mission10 : MissionRuler {
 
   public bool MyRule() {
     this.process = SaveLoadManager.getPlayedWithBallsCount();
-    // Uses == rather than >=, so the mission reads as done only while the count is exactly 10.
-    return SaveLoadManager.getPlayedWithBallsCount() == 10;
+    // Done at ten or more balloon looks played; choosing this mission's own reward makes it 11.
+    return SaveLoadManager.getPlayedWithBallsCount() >= 10;
   }
 }

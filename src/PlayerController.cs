@@ -31,7 +31,7 @@ public class PlayerController : MonoBehaviour {
     // Hits are ignored unless the other object is tagged Enemy and a run is in progress.
     if (!(collision.gameObject.tag == TAG_ENEMY) || !GameManager.isRunning)
       return;
-    if (GameManager.instance.mode == GameManager.Mode.Marathon)
+    if (GameManager.instance.mode == GameManager.Mode.Normal)
       GameManager.instance.GameOver();
     else if (GameManager.instance.mode == GameManager.Mode.Challenge)
       this.looseLife();

@@ -5,7 +5,7 @@ public class ScoreHandler : MonoBehaviour {
   public static float step = 11f;
 
   private void Update() {
-    if (GameManager.instance.mode != GameManager.Mode.Marathon || !GameManager.isRunning)
+    if (GameManager.instance.mode != GameManager.Mode.Normal || !GameManager.isRunning)
       return;
     // Scaling by timeScale makes score slow with slow motion; at scale 1 it grows about 11 points
     // per second.

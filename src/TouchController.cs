@@ -98,7 +98,8 @@ public class TouchController : MonoBehaviour {
 			worldPosition.z = 0f;
 
 			lastTouch_Pos = worldPosition - Camera.main.transform.position;
-			dist = lastTouch_Pos - firsTouch_Pos;
+			// The finger's travel is scaled by the sensitivity field; the default 10 keeps it as it is.
+			dist = (lastTouch_Pos - firsTouch_Pos) * sensitivty / 10;
 			original_pos = dist + m_offset;
 			lastTouch_Pos = firsTouch_Pos;
 		}

@@ -55,6 +55,7 @@ public class UIManager : MonoBehaviour {
 
 	void Start () {
 		txts.best.text = SaveLoadManager.getBest ().ToString ();
+		txts.attempt.text = "#" + SaveLoadManager.getAttempt ();
 	}
 		
 	/// <summary>
@@ -160,10 +161,9 @@ public class UIManager : MonoBehaviour {
 
 	public void setAndPlay () {
 		int lvl = -2;
-		// Unparseable text parses as 0. Values from -1 to 48 force the level, and other numbers
-		// leave forceLevel as it was.
-		int.TryParse (input.text.ToString (), out lvl);
-		if (lvl >= -1 && lvl < 49) {
+		// Values from -1 to 48 force the level; other numbers and text that is no number leave
+		// forceLevel as it was.
+		if (int.TryParse (input.text.ToString (), out lvl) && lvl >= -1 && lvl < 49) {
 			LevelSpawner.forceLevel = lvl;
 		}
 		GameManager.instance.StartNormalMode ();
