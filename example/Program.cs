@@ -10,6 +10,13 @@ string line;
 while ((line = Console.ReadLine()) != null)
 {
     Console.WriteLine("> " + line);
-    scene.Command(line);
+    try
+    {
+        scene.Command(line);
+    }
+    catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is System.Collections.Generic.KeyNotFoundException)
+    {
+        Console.WriteLine("cannot do: " + line);
+    }
     scene.Print();
 }
