@@ -309,7 +309,8 @@ public class Scene
         Btn(panel, "Close", () => panel.SetActive(false));
     }
 
-    static bool Shown(Component c)
+    /// <summary>Active, and its graphic, if it has one, enabled and not transparent.</summary>
+    public static bool Shown(Component c)
     {
         var g = c.GetComponent<Graphic>();
         return c.gameObject.activeInHierarchy && (g == null || g.enabled && g.color.a > 0);

@@ -98,10 +98,7 @@ public class JobTests
     [Fact]
     public void Job06_WatchingTheAdContinuesAtTheLevelOfDeath()
     {
-        var s = Play.Start(("attempt", 10));
-        s.Do("click Play");
-        s.DieAfter(3);
-        Assert.True(s.Offered());
+        var s = Play.ContinueOffered();
         s.Do("wait 2");
         Assert.Equal("8", s.panels["Continue"].GetComponentsInChildren<Text>().Single(t => t.name == "Counter").text);
         s.Do("click Watch");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -39,8 +38,7 @@ static class Play
         Assert.True(done(), "not reached in " + seconds + " s");
     }
 
-    public static bool Shown(this Scene scene, string panel) =>
-        scene.panels[panel].activeInHierarchy && scene.panels[panel].GetComponent<Image>().color.a > 0;
+    public static bool Shown(this Scene scene, string panel) => Scene.Shown(scene.panels[panel].transform);
 
     public static bool Offered(this Scene scene) => scene.panels["Continue"].activeSelf;
 
@@ -51,6 +49,16 @@ static class Play
         Until(() => scene.spawner.list_createdLevels.Count >= levels);
         LevelSpawner.forceLevel = 4;
         Until(() => scene.Offered() || !GameManager.isRunning);
+    }
+
+    /// <summary>A run from the tenth attempt to its death after three levels, where the continue is offered.</summary>
+    public static Scene ContinueOffered()
+    {
+        var scene = Start(("attempt", 10));
+        scene.Do("click Play");
+        scene.DieAfter(3);
+        Assert.True(scene.Offered());
+        return scene;
     }
 
     /// <summary>From the menu, a run forced to a level that hits the balloon, to the menu again.</summary>

@@ -44,10 +44,7 @@ public class RuleTests
     [Fact]
     public void DecliningTheContinueOrLettingItRunOutResetsOnce()
     {
-        var s = Play.Start(("attempt", 10));
-        s.Do("click Play");
-        s.DieAfter(3);
-        Assert.True(s.Offered());
+        var s = Play.ContinueOffered();
         s.Do("wait 11");
         Assert.False(s.Offered());
         Assert.True(s.Shown("Main"));
@@ -62,9 +59,7 @@ public class RuleTests
     [Fact]
     public void ContinueLeavesNoOldRoutineBuildingLevels()
     {
-        var s = Play.Start(("attempt", 10));
-        s.Do("click Play");
-        s.DieAfter(3);
+        var s = Play.ContinueOffered();
         s.Do("click Watch");
         s.game.player_1.coll.enabled = false;
         LevelSpawner.forceLevel = 1;
