@@ -52,10 +52,11 @@ public class PlayerController : MonoBehaviour {
     this.coll.enabled = isActive;
     this.spriteRenderer.enabled = isActive;
     this.pop_anim.gameObject.SetActive(!isActive);
-    // Restarts the sprite loop only when reactivating an active object; StartCoroutine fails on
-    // inactive objects.
+    // Restarts the sprite loop, ending the one already running, only when reactivating an active
+    // object; StartCoroutine fails on inactive objects.
     if (!isActive || !this.gameObject.activeSelf)
       return;
+    this.StopAllCoroutines();
     this.StartCoroutine(this.spriteAnim());
   }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -93,6 +94,10 @@ public class JobTests
         PlayerPrefs.SetInt("best", 100000);
         s.LoseRun();
         Assert.False(s.game._leaderBoard.activeSelf);
+        // After two resets the balloon still holds each look frame for 0.15 s.
+        var looks = new List<string>();
+        for (int i = 0; i < 81; i++, Engine.Frame()) looks.Add(s.game.player_1.spriteRenderer.sprite.name);
+        Assert.InRange(looks.Zip(looks.Skip(1)).Count(pair => pair.First != pair.Second), 8, 9);
     }
 
     [Fact]

@@ -171,6 +171,11 @@ namespace UnityEngine
         {
             if (routine != null) routine.done = true;
         }
+
+        public void StopAllCoroutines()
+        {
+            foreach (var r in Engine.routines) if (r.owner == this) r.done = true;
+        }
     }
 
     /// <summary>World position = parent's position + parent's scale x localPosition; no rotation.</summary>
