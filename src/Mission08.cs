@@ -1,10 +1,8 @@
-using System;
-
 public class Mission08 : MissionRuler {
   private void Start() {
     // Appends MyRule to the delegate chain before checking, so checkRule sees this mission's rule
     // on first evaluation.
-    this.myRule = (MissionRuler.mRule) Delegate.Combine((Delegate) this.myRule, (Delegate) new MissionRuler.mRule(this.MyRule));
+    this.myRule += this.MyRule;
     if (!this.checkRule())
       return;
     this.setActive();

@@ -1,8 +1,6 @@
-using System;
-
 public class Mission10 : MissionRuler {
   private void Start() {
-    this.myRule = (MissionRuler.mRule) Delegate.Combine((Delegate) this.myRule, (Delegate) new MissionRuler.mRule(this.MyRule));
+    this.myRule += this.MyRule;
     if (!this.checkRule())
       return;
     this.setActive();
