@@ -21,7 +21,7 @@ public class MissionManager : MonoBehaviour {
   private void Awake() {
     // Only the first instance is kept as the static reference, but every Awake still rebuilds
     // listMissions from its own content.
-    if ((UnityEngine.Object) MissionManager.instance == (UnityEngine.Object) null)
+    if (MissionManager.instance == null)
       MissionManager.instance = this;
     MissionManager.listMissions = new List<MissionRuler>();
     // Child order under content is the list order; lookups match by each mission's no, not by list
@@ -44,7 +44,7 @@ public class MissionManager : MonoBehaviour {
         if (current.no == currentPage) {
           this.txt_explanation.text = current.explanation;
           if (current.isDone == false) {
-            this.txt_process.text = "(" + (object) current.process + "/" + (object) current.total + ")";
+            this.txt_process.text = "(" + current.process + "/" + current.total + ")";
           } else {
             // Mission 0 is the default look, so a finished state shows no "(Completed)" label for
             // it.
@@ -55,8 +55,8 @@ public class MissionManager : MonoBehaviour {
           }
           // The focused page is drawn at full opacity and scale; all others are dimmed to 55%
           // alpha and 75% size.
-          current.img_baloon.color = UnityEngine.Color.white;
-          current.transform.localScale = (Vector3) Vector2.one;
+          current.img_baloon.color = Color.white;
+          current.transform.localScale = Vector2.one;
           if (current.IsSelected()) {
             this.btn_select.image.sprite = this.sp_selectedBtn;
             // The already selected look cannot be reselected; an unfinished mission's look cannot
@@ -67,8 +67,8 @@ public class MissionManager : MonoBehaviour {
             this.btn_select.interactable = current.isDone;
           }
         } else {
-          current.img_baloon.color = new UnityEngine.Color(1f, 1f, 1f, 0.55f);
-          current.transform.localScale = (Vector3) (Vector2.one * 0.75f);
+          current.img_baloon.color = new Color(1f, 1f, 1f, 0.55f);
+          current.transform.localScale = Vector2.one * 0.75f;
         }
       }
     }
@@ -110,7 +110,7 @@ public class MissionManager : MonoBehaviour {
   }
 
   public static void DEBUG() {
-    Debug.Log((object) "************DEBUG************");
+    Debug.Log("************DEBUG************");
   }
 
   public static Sprite getCurrentSprite(int i) {

@@ -14,10 +14,10 @@ public class MusicController : MonoBehaviour {
   private void Awake() {
     // A second copy, such as from reloading the scene, destroys itself so only the first survives
     // across scenes.
-    if ((bool) ((Object) MusicController.instance)) {
-      Object.DestroyImmediate((Object) this.gameObject);
+    if (MusicController.instance) {
+      Object.DestroyImmediate(this.gameObject);
     } else {
-      Object.DontDestroyOnLoad((Object) this.gameObject);
+      Object.DontDestroyOnLoad(this.gameObject);
       MusicController.instance = this;
       this.musicSource = this.GetComponent<AudioSource>();
       // MUSIC_SETTING 1 means muted and 0 means playing; a missing key is stored as 0, music on.

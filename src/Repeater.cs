@@ -17,7 +17,7 @@ public class Repeater : MonoBehaviour {
   }
 
   private void Start() {
-    this.velo = (Vector2) Vector3.zero;
+    this.velo = Vector2.zero;
     this.StartCoroutine(this.spawn());
     // With accumulation on, velo starts at zero and grows; otherwise every copy gets
     // buildVelocity.
@@ -33,7 +33,7 @@ public class Repeater : MonoBehaviour {
     yield return new WaitForSeconds(this.delay);
     // count is a float, so a fractional count such as 2.5 still yields three spawns.
     while (this.count > 0f) {
-      GameObject temp = UnityEngine.Object.Instantiate<GameObject>(this.template);
+      GameObject temp = Instantiate(this.template);
       temp.transform.SetParent(this.transform);
       temp.transform.localPosition = Vector3.zero;
       temp.SetActive(true);

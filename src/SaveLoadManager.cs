@@ -22,9 +22,9 @@ public class SaveLoadManager : MonoBehaviour {
     if (PlayerPrefs.HasKey("PlayedBubble0"))
       PlayerPrefs.SetInt("PlayedBubble0", 1);
     // Each look counts once, the first time it is selected; look 0 never adds to the total.
-    if (type == 0 || PlayerPrefs.HasKey("PlayedBubble" + (object) type))
+    if (type == 0 || PlayerPrefs.HasKey("PlayedBubble" + type))
       return;
-    PlayerPrefs.SetInt("PlayedBubble" + (object) type, 1);
+    PlayerPrefs.SetInt("PlayedBubble" + type, 1);
     // Starts from 1 when unset, so the first new look brings the total to 2.
     PlayerPrefs.SetInt("PlayedWithTotal", SaveLoadManager.getPlayedWithBallsCount() + 1);
   }
@@ -48,17 +48,17 @@ public class SaveLoadManager : MonoBehaviour {
   }
 
   public static int getChallengeStar(int i) {
-    return PlayerPrefs.GetInt("star" + (object) i, 0);
+    return PlayerPrefs.GetInt("star" + i, 0);
   }
 
   public static void setChallengeStar(int i, int s) {
     // The first rating of a challenge also advances the unlocked-challenge counter; later ratings
     // only raise stars, never lower them.
-    if (!PlayerPrefs.HasKey("star" + (object) i)) {
+    if (!PlayerPrefs.HasKey("star" + i)) {
       SaveLoadManager.incCurrentChallenge();
-      PlayerPrefs.SetInt("star" + (object) i, s);
-    } else if (PlayerPrefs.GetInt("star" + (object) i) < s)
-      PlayerPrefs.SetInt("star" + (object) i, s);
+      PlayerPrefs.SetInt("star" + i, s);
+    } else if (PlayerPrefs.GetInt("star" + i) < s)
+      PlayerPrefs.SetInt("star" + i, s);
     ChallengeManager.instance.ResetButtons();
   }
 
@@ -69,7 +69,7 @@ public class SaveLoadManager : MonoBehaviour {
   public static void checkBestScore() {
     // Reads and resets the shared score, so it must run once per game over, after scoring stops.
     GameManager.instance.components.uiManager.txts.gameOverScore.text = ((int) ScoreHandler.score).ToString();
-    if ((double) ScoreHandler.score > (double) SaveLoadManager.getBest())
+    if (ScoreHandler.score > SaveLoadManager.getBest())
       SaveLoadManager.setBest((int) ScoreHandler.score);
     ScoreHandler.score = 0.0f;
   }
@@ -86,7 +86,7 @@ public class SaveLoadManager : MonoBehaviour {
 
   public static void increaseClickCount() {
     PlayerPrefs.SetInt("AdclickCount", SaveLoadManager.getClickCount() + 1);
-    AnalyticsManager.instance.SendEvent("lifeTimeAdClick_" + (object) SaveLoadManager.getClickCount(), "n");
+    AnalyticsManager.instance.SendEvent("lifeTimeAdClick_" + SaveLoadManager.getClickCount(), "n");
   }
 
   public static int getClickCount() {
@@ -98,7 +98,7 @@ public class SaveLoadManager : MonoBehaviour {
     // Analytics fires only on every tenth impression, e.g. the 10th, 20th, 30th.
     if (SaveLoadManager.getAdImpCount() % 10 != 0)
       return;
-    AnalyticsManager.instance.SendEvent("lifeTimeAdImp_" + (object) SaveLoadManager.getAdImpCount(), "n");
+    AnalyticsManager.instance.SendEvent("lifeTimeAdImp_" + SaveLoadManager.getAdImpCount(), "n");
   }
 
   public static int getAdImpCount() {
