@@ -9,11 +9,11 @@ public class SaveLoadManager : MonoBehaviour {
   private const string KEY_AD_IMPRESSION = "AdImpCount";
 
   public static int getAttempt() {
-    return PlayerPrefs.GetInt("attempt");
+    return PlayerPrefs.GetInt(KEY_ATTEMPT);
   }
 
   public static void increaseAttempt() {
-    PlayerPrefs.SetInt("attempt", PlayerPrefs.GetInt("attempt") + 1);
+    PlayerPrefs.SetInt(KEY_ATTEMPT, PlayerPrefs.GetInt(KEY_ATTEMPT) + 1);
     GameManager.instance.components.uiManager.txts.attempt.text = "#" + SaveLoadManager.getAttempt().ToString();
   }
 
@@ -30,11 +30,11 @@ public class SaveLoadManager : MonoBehaviour {
   }
 
   public static int getBest() {
-    return PlayerPrefs.GetInt("best");
+    return PlayerPrefs.GetInt(KEY_BEST);
   }
 
   public static void setBest(int i) {
-    PlayerPrefs.SetInt("best", i);
+    PlayerPrefs.SetInt(KEY_BEST, i);
     GameManager.instance.components.uiManager.txts.best.text = i.ToString();
   }
 
@@ -48,17 +48,17 @@ public class SaveLoadManager : MonoBehaviour {
   }
 
   public static int getChallengeStar(int i) {
-    return PlayerPrefs.GetInt("star" + i, 0);
+    return PlayerPrefs.GetInt(KEY_STAR + i, 0);
   }
 
   public static void setChallengeStar(int i, int s) {
     // The first rating of a challenge also advances the unlocked-challenge counter; later ratings
     // only raise stars, never lower them.
-    if (!PlayerPrefs.HasKey("star" + i)) {
+    if (!PlayerPrefs.HasKey(KEY_STAR + i)) {
       SaveLoadManager.incCurrentChallenge();
-      PlayerPrefs.SetInt("star" + i, s);
-    } else if (PlayerPrefs.GetInt("star" + i) < s)
-      PlayerPrefs.SetInt("star" + i, s);
+      PlayerPrefs.SetInt(KEY_STAR + i, s);
+    } else if (PlayerPrefs.GetInt(KEY_STAR + i) < s)
+      PlayerPrefs.SetInt(KEY_STAR + i, s);
     ChallengeManager.instance.ResetButtons();
   }
 
@@ -85,16 +85,16 @@ public class SaveLoadManager : MonoBehaviour {
   }
 
   public static void increaseClickCount() {
-    PlayerPrefs.SetInt("AdclickCount", SaveLoadManager.getClickCount() + 1);
+    PlayerPrefs.SetInt(KEY_CLICK_COUNT, SaveLoadManager.getClickCount() + 1);
     AnalyticsManager.instance.SendEvent("lifeTimeAdClick_" + SaveLoadManager.getClickCount(), "n");
   }
 
   public static int getClickCount() {
-    return PlayerPrefs.GetInt("AdclickCount", 0);
+    return PlayerPrefs.GetInt(KEY_CLICK_COUNT, 0);
   }
 
   public static void increaseAdImpression() {
-    PlayerPrefs.SetInt("AdImpCount", SaveLoadManager.getAdImpCount() + 1);
+    PlayerPrefs.SetInt(KEY_AD_IMPRESSION, SaveLoadManager.getAdImpCount() + 1);
     // Analytics fires only on every tenth impression, e.g. the 10th, 20th, 30th.
     if (SaveLoadManager.getAdImpCount() % 10 != 0)
       return;
@@ -102,6 +102,6 @@ public class SaveLoadManager : MonoBehaviour {
   }
 
   public static int getAdImpCount() {
-    return PlayerPrefs.GetInt("AdImpCount", 0);
+    return PlayerPrefs.GetInt(KEY_AD_IMPRESSION, 0);
   }
 }
