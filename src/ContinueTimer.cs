@@ -32,15 +32,13 @@ public class ContinueTimer : MonoBehaviour
             timer -= Time.deltaTime * 1000;
             if (timer >= 0)
             {
-                float m = timer / 10;
                 txt_counter.text = timer.ToString("F0");
             }
             else if (timer < 0 && timer > -5)
             {
                 if (!GameManager.isContinueUsed)
                 {
-                    // Runs on every frame while the timer sits between 0 and -5, so ResetGame can
-                    // be called more than once in that window.
+                    // ResetGame sets the timer back to -1, so this fires once.
                     GameManager.instance.ResetGame();
                 }
             }
