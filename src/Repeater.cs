@@ -9,12 +9,8 @@ public class Repeater : MonoBehaviour {
   public GameObject template;
   public Vector2 buildVelocity;
   private Vector2 velo;
-  public bool addBuildVel;
-
-  public Repeater() {
-    // Defaults to accumulating velocity, so each spawned copy moves faster than the one before.
-    this.addBuildVel = true;
-  }
+  // Defaults to accumulating velocity, so each spawned copy moves faster than the one before.
+  public bool addBuildVel = true;
 
   private void Start() {
     this.velo = Vector2.zero;
