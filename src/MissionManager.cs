@@ -38,38 +38,35 @@ public class MissionManager : MonoBehaviour {
     // Page index doubles as the mission number, so each page's MissionRuler must have no equal to
     // its page.
     int currentPage = this.hss._currentPage;
-    using (List<MissionRuler>.Enumerator enumerator = MissionManager.listMissions.GetEnumerator()) {
-      while (enumerator.MoveNext()) {
-        MissionRuler current = enumerator.Current;
-        if (current.no == currentPage) {
-          this.txt_explanation.text = current.explanation;
-          if (current.isDone == false) {
-            this.txt_process.text = "(" + current.process + "/" + current.total + ")";
-          } else {
-            // Mission 0 is the default look, so a finished state shows no "(Completed)" label for
-            // it.
-            if (current.no != 0)
-              this.txt_process.text = "(Completed)";
-            else
-              this.txt_process.text = string.Empty;
-          }
-          // The focused page is drawn at full opacity and scale; all others are dimmed to 55%
-          // alpha and 75% size.
-          current.img_baloon.color = Color.white;
-          current.transform.localScale = Vector2.one;
-          if (current.IsSelected()) {
-            this.btn_select.image.sprite = this.sp_selectedBtn;
-            // The already selected look cannot be reselected; an unfinished mission's look cannot
-            // be selected at all.
-            this.btn_select.interactable = false;
-          } else {
-            this.btn_select.image.sprite = this.sp_selectBtn;
-            this.btn_select.interactable = current.isDone;
-          }
+    foreach (MissionRuler current in MissionManager.listMissions) {
+      if (current.no == currentPage) {
+        this.txt_explanation.text = current.explanation;
+        if (current.isDone == false) {
+          this.txt_process.text = "(" + current.process + "/" + current.total + ")";
         } else {
-          current.img_baloon.color = new Color(1f, 1f, 1f, 0.55f);
-          current.transform.localScale = Vector2.one * 0.75f;
+          // Mission 0 is the default look, so a finished state shows no "(Completed)" label for
+          // it.
+          if (current.no != 0)
+            this.txt_process.text = "(Completed)";
+          else
+            this.txt_process.text = string.Empty;
         }
+        // The focused page is drawn at full opacity and scale; all others are dimmed to 55%
+        // alpha and 75% size.
+        current.img_baloon.color = Color.white;
+        current.transform.localScale = Vector2.one;
+        if (current.IsSelected()) {
+          this.btn_select.image.sprite = this.sp_selectedBtn;
+          // The already selected look cannot be reselected; an unfinished mission's look cannot
+          // be selected at all.
+          this.btn_select.interactable = false;
+        } else {
+          this.btn_select.image.sprite = this.sp_selectBtn;
+          this.btn_select.interactable = current.isDone;
+        }
+      } else {
+        current.img_baloon.color = new Color(1f, 1f, 1f, 0.55f);
+        current.transform.localScale = Vector2.one * 0.75f;
       }
     }
   }
@@ -87,12 +84,10 @@ public class MissionManager : MonoBehaviour {
   }
 
   public void OpenMissonsPanel() {
-    using (List<MissionRuler>.Enumerator enumerator = MissionManager.listMissions.GetEnumerator()) {
-      // Re-evaluates every rule so sprites and isDone reflect progress made since the panel was
-      // last open.
-      while (enumerator.MoveNext())
-        enumerator.Current.checkRule();
-    }
+    // Re-evaluates every rule so sprites and isDone reflect progress made since the panel was
+    // last open.
+    foreach (MissionRuler mission in MissionManager.listMissions)
+      mission.checkRule();
     this.pnl_mission.SetActive(true);
   }
 
@@ -102,10 +97,8 @@ public class MissionManager : MonoBehaviour {
     // with it.
     PlayerPrefs.SetInt("selectedChar", currentPage);
     this.btn_select.image.sprite = this.sp_selectedBtn;
-    using (List<MissionRuler>.Enumerator enumerator = MissionManager.listMissions.GetEnumerator()) {
-      while (enumerator.MoveNext())
-        enumerator.Current.checkRule();
-    }
+    foreach (MissionRuler mission in MissionManager.listMissions)
+      mission.checkRule();
     SaveLoadManager.increasePlayedBallsCount(currentPage);
   }
 

@@ -29,7 +29,7 @@ public class PlayerController : MonoBehaviour {
 
   private void OnCollisionEnter2D(Collision2D collision) {
     // Hits are ignored unless the other object is tagged Enemy and a run is in progress.
-    if (!(collision.gameObject.tag == TAG_ENEMY) || !GameManager.isRunning)
+    if (collision.gameObject.tag != TAG_ENEMY || !GameManager.isRunning)
       return;
     if (GameManager.instance.mode == GameManager.Mode.Normal)
       GameManager.instance.GameOver();
