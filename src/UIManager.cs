@@ -163,7 +163,7 @@ public class UIManager : MonoBehaviour {
 		int lvl = -2;
 		// Values from -1 to 48 force the level; other numbers and text that is no number leave
 		// forceLevel as it was.
-		if (int.TryParse (input.text.ToString (), out lvl) && lvl >= -1 && lvl < 49) {
+		if (int.TryParse (input.text, out lvl) && lvl >= -1 && lvl < 49) {
 			LevelSpawner.forceLevel = lvl;
 		}
 		GameManager.instance.StartNormalMode ();
